@@ -229,17 +229,17 @@ namespace SyntheticDataGenerator
                             break;
                         case "-nlevels":
                             if (parameters is ParameterSets.TaxonomyParameters)
-                                ((ParameterSets.TaxonomyParameters)parameters).AverageLevelCount = int.Parse(sData);
+                                ((ParameterSets.TaxonomyParameters)parameters).AverageLevelCount = double.Parse(sData);
                             else DisplayInvalidParameterError(sArg);
                             break;
                         case "-fanout":
                             if (parameters is ParameterSets.TaxonomyParameters)
-                                ((ParameterSets.TaxonomyParameters)parameters).Fanout = int.Parse(sData);
+                                ((ParameterSets.TaxonomyParameters)parameters).Fanout = double.Parse(sData);
                             else DisplayInvalidParameterError(sArg);
                             break;
                         case "-depth":
                             if (parameters is ParameterSets.TaxonomyParameters)
-                                ((ParameterSets.TaxonomyParameters)parameters).DepthRatio = int.Parse(sData);
+                                ((ParameterSets.TaxonomyParameters)parameters).DepthRatio = double.Parse(sData);
                             else DisplayInvalidParameterError(sArg);
                             break;
 

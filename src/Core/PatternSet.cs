@@ -281,7 +281,7 @@ namespace SyntheticDataGenerator.Core
                 taxonomyProbabilities[i] = probabilities[i];
             }
 
-            for (int i = 1; i < itemCount; i++)
+            for (int i = 0; i < itemCount; i++)
             {
                 if (taxonomy.GetChildCount(i) > 0)
                 {

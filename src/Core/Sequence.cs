@@ -149,7 +149,7 @@ namespace SyntheticDataGenerator.Core
         // Writes a customer sequence (transaction slots for each time-step)
         public void Write(TextWriter writer)
         {
-            for (int i = 0; i < sequenceLength; i++)
+            for (int i = 0; i < transactionList.Count; i++)
             {
                 if (transactionList[i] != null) // Skip empty transaction slots
                 {

@@ -138,6 +138,15 @@ namespace SyntheticDataGenerator.Tests
             Assert.Contains("AverageTransactionLength=10, ItemCount=30", Lines("e.config"));
         }
 
+        [Fact]
+        public void TaxonomyShapeOptionsTakeFractions()
+        {
+            string output = Run("tax -fname t -nitems 200 -nroots 0 -nlevels 2.5 -fanout 2.5 -depth 0.5 -ntrans 5 -npats 5");
+
+            Assert.DoesNotContain("Exception", output);
+            Assert.Contains("RootCount=40, LevelCount=2.5, FanOut=2.5, DepthRatio = 0.5", Lines("t.config"));
+        }
+
         #endregion
     }
 }

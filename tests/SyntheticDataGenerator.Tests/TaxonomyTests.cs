@@ -1,3 +1,7 @@
+using System;
+using System.Linq;
+using SyntheticDataGenerator.Core;
+using SyntheticDataGenerator.Generators;
 using SyntheticDataGenerator.ParameterSets;
 using Xunit;
 
@@ -32,6 +36,34 @@ namespace SyntheticDataGenerator.Tests
 
             Assert.Equal(expectedRoots, parameters.RootCount);
             Assert.Equal(expectedFanout, parameters.Fanout, 10);
+        }
+
+        [Fact]
+        public void SpecializeDrawsEveryParentsChildrenByTheirWeights()
+        {
+            SeedGenerator.SetMasterSeed(-11);
+            Taxonomy taxonomy = new Taxonomy(40, 2, 15, 1);
+            TaxonomyItemSet items = new TaxonomyItemSet(40, taxonomy);
+            const int draws = 200000;
+
+            foreach (int parent in new[] { 0, 1 })
+            {
+                int first = taxonomy.GetFirstChild(parent);
+                int last = taxonomy.GetLastChild(parent);
+                int[] counts = new int[last + 1];
+                for (int i = 0; i < draws; i++)
+                {
+                    // a grandchild is counted for the child it descends from
+                    int child = items.Specialize(parent);
+                    while (taxonomy.Structure[child] != parent)
+                        child = taxonomy.Structure[child];
+                    counts[child]++;
+                }
+
+                double blockWeight = Enumerable.Range(first, last - first + 1).Sum(items.GetWeight);
+                for (int child = first; child <= last; child++)
+                    Assert.Equal(items.GetWeight(child) / blockWeight, (double)counts[child] / draws, 0.005);
+            }
         }
     }
 }

@@ -1,0 +1,31 @@
+using System;
+using System.Linq;
+using Xunit;
+
+namespace SyntheticDataGenerator.Tests
+{
+    public class SequenceTests : ProgramRunner
+    {
+        [Fact]
+        public void PlainAndFlatFormsHoldTheSameItemsForEachCustomer()
+        {
+            // -slen 4 with a seed whose patterns run longer than some sequences
+            const string arguments = "-ncust 5 -nitems 40 -npats 20 -seq.npats 10 -slen 4 -tlen 2 -randseed -7";
+            Run("seq -fname s " + arguments);
+            Run("seq -fname f -flat true " + arguments);
+
+            string[] flat = Lines("f.sequences");
+            int[][] plain = Lines("s.sequences").Select(line => line.Split(' ').Select(int.Parse).ToArray()).ToArray();
+            for (int customer = 1; customer <= 5; customer++)
+            {
+                int[] flatItems = flat[customer - 1]
+                    .Split(new[] { "; ", ", " }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
+                int[] plainItems = plain.Where(fields => fields[0] == customer).Select(fields => fields[2]).ToArray();
+
+                Assert.Equal(flatItems.OrderBy(i => i), plainItems.OrderBy(i => i));
+                Assert.Equal(flat[customer - 1].Split("; ").Length,
+                    plain.Where(fields => fields[0] == customer).Select(fields => fields[1]).Distinct().Count());
+            }
+        }
+    }
+}
