@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 
 namespace SyntheticDataGenerator.Tests
 {
@@ -38,6 +39,14 @@ namespace SyntheticDataGenerator.Tests
         protected string[] Lines(string filename)
         {
             return File.ReadAllLines(Path.Combine(folder, filename));
+        }
+
+        /// <summary>
+        /// The numbers of each line of a file written one record a line, split on spaces.
+        /// </summary>
+        protected int[][] Fields(string filename)
+        {
+            return Lines(filename).Select(line => line.Split(' ').Select(int.Parse).ToArray()).ToArray();
         }
 
         protected string[] Files()

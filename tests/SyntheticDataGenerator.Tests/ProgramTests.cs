@@ -1,6 +1,3 @@
-using System;
-using System.IO;
-using System.Linq;
 using Xunit;
 
 namespace SyntheticDataGenerator.Tests
@@ -35,11 +32,10 @@ namespace SyntheticDataGenerator.Tests
 
             Assert.Equal(new[] { "l.config", "l.patterns", "l.transactions" }, Files());
             Assert.Contains("TransactionCount=20", Lines("l.config"));
-            string[] transactions = Lines("l.transactions");
+            int[][] transactions = Fields("l.transactions");
             Assert.NotEmpty(transactions);
-            foreach (string line in transactions)
+            foreach (int[] fields in transactions)
             {
-                int[] fields = line.Split(' ').Select(int.Parse).ToArray();
                 Assert.Equal(2, fields.Length);
                 Assert.InRange(fields[1], 0, 49);
             }
@@ -51,13 +47,10 @@ namespace SyntheticDataGenerator.Tests
             Run("tax -fname t -nroots 5 " + Small);
 
             Assert.Equal(new[] { "t.config", "t.patterns", "t.taxonomy", "t.transactions" }, Files());
-            string[] taxonomy = Lines("t.taxonomy");
+            int[][] taxonomy = Fields("t.taxonomy");
             Assert.Equal(45, taxonomy.Length);
-            foreach (string line in taxonomy)
-            {
-                int[] fields = line.Split(' ').Select(int.Parse).ToArray();
-                Assert.True(fields[1] < fields[0], line);
-            }
+            foreach (int[] fields in taxonomy)
+                Assert.True(fields[1] < fields[0], string.Join(" ", fields));
             Assert.NotEmpty(Lines("t.transactions"));
 
             Run("tax -fname r -nroots 0 -nlevels 3 -fanout 5 -nitems 1000 -ntrans 20 -npats 10");
@@ -72,11 +65,10 @@ namespace SyntheticDataGenerator.Tests
             Run("seq -fname s " + arguments);
 
             Assert.Equal(new[] { "s.config", "s.lit.patterns", "s.seq.patterns", "s.sequences" }, Files());
-            string[] sequences = Lines("s.sequences");
+            int[][] sequences = Fields("s.sequences");
             Assert.NotEmpty(sequences);
-            foreach (string line in sequences)
+            foreach (int[] fields in sequences)
             {
-                int[] fields = line.Split(' ').Select(int.Parse).ToArray();
                 Assert.Equal(3, fields.Length);
                 Assert.InRange(fields[0], 1, 5);
                 Assert.InRange(fields[2], 0, 39);

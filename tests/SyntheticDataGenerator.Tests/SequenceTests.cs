@@ -15,7 +15,7 @@ namespace SyntheticDataGenerator.Tests
             Run("seq -fname f -flat true " + arguments);
 
             string[] flat = Lines("f.sequences");
-            int[][] plain = Lines("s.sequences").Select(line => line.Split(' ').Select(int.Parse).ToArray()).ToArray();
+            int[][] plain = Fields("s.sequences");
             for (int customer = 1; customer <= 5; customer++)
             {
                 int[] flatItems = flat[customer - 1]
