@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using Xunit;
 
@@ -18,13 +17,12 @@ namespace SyntheticDataGenerator.Tests
             int[][] plain = Fields("s.sequences");
             for (int customer = 1; customer <= 5; customer++)
             {
-                int[] flatItems = flat[customer - 1]
-                    .Split(new[] { "; ", ", " }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToArray();
-                int[] plainItems = plain.Where(fields => fields[0] == customer).Select(fields => fields[2]).ToArray();
+                string[] flatTransactions = flat[customer - 1].Split("; ");
+                int[][] plainLines = plain.Where(fields => fields[0] == customer).ToArray();
 
-                Assert.Equal(flatItems.OrderBy(i => i), plainItems.OrderBy(i => i));
-                Assert.Equal(flat[customer - 1].Split("; ").Length,
-                    plain.Where(fields => fields[0] == customer).Select(fields => fields[1]).Distinct().Count());
+                Assert.Equal(flatTransactions.SelectMany(t => t.Split(", ")).Select(int.Parse).OrderBy(i => i),
+                    plainLines.Select(fields => fields[2]).OrderBy(i => i));
+                Assert.Equal(flatTransactions.Length, plainLines.Select(fields => fields[1]).Distinct().Count());
             }
         }
     }
