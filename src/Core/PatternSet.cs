@@ -329,7 +329,7 @@ namespace SyntheticDataGenerator.Core
 
             int p = (int)(start + (d * childCount));
             
-            if (p == end)
+            if (p > end)
                 p--;
 
             // see if we have to increase i

@@ -56,6 +56,12 @@ namespace SyntheticDataGenerator.Tests
             Run("tax -fname r -nroots 0 -nlevels 3 -fanout 5 -nitems 1000 -ntrans 20 -npats 10");
 
             Assert.Contains("RootCount=38, LevelCount=3, FanOut=5, DepthRatio = 1", Lines("r.config"));
+
+            // one root whose first items have one child each
+            string output = Run("tax -fname c -nroots 1 -fanout 1.2 -nitems 50 -ntrans 20 -npats 10 -randseed -3");
+
+            Assert.DoesNotContain("Stack overflow", output);
+            Assert.NotEmpty(Lines("c.transactions"));
         }
 
         [Fact]
