@@ -29,8 +29,8 @@ namespace SyntheticDataGenerator.Core
             // if we have unget this pattern, return it
             if (lastPattern < 0)
             {
-                // Restores the positive index so that a second call draws a fresh pattern.
-                lastPattern = -lastPattern;
+                // Restores the index so that a second call draws a fresh pattern.
+                lastPattern = ~lastPattern;
                 return patternSet.GetPattern(lastPattern);
             }
 
@@ -59,8 +59,9 @@ namespace SyntheticDataGenerator.Core
 
         public void UnGetPattern()
         {
-            // Negation flags the index as put back without storing a second field.
-            lastPattern = -lastPattern;
+            // The complement flags the index as put back, index 0 included, without storing a
+            // second field.
+            lastPattern = ~lastPattern;
         }
     }
 }
