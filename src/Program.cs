@@ -1,7 +1,6 @@
 using System;
 using System.Reflection;
 using System.Diagnostics;
-using ParameterSets = SyntheticDataGenerator.ParameterSets;
 
 namespace SyntheticDataGenerator
 {
@@ -46,7 +45,7 @@ namespace SyntheticDataGenerator
                     // generated.
                     if (GetParametersFromArgs(args, transactionParameters))
                     {
-                        TransactionCreator transactionCreator = new TransactionCreator(transactionParameters);
+                        new TransactionCreator(transactionParameters);
                     }
                     else
                     {
@@ -62,7 +61,7 @@ namespace SyntheticDataGenerator
                         // this must run after every option has been applied and before the creator
                         // is built.
                         taxonomyParameters.CalculateValues();
-                        TaxonomyCreator taxonomyCreator = new TaxonomyCreator(taxonomyParameters);
+                        new TaxonomyCreator(taxonomyParameters);
                     }
                     else
                     {
@@ -74,7 +73,7 @@ namespace SyntheticDataGenerator
                     ParameterSets.SequenceParameters sequenceParameters = new ParameterSets.SequenceParameters();
                     if (GetParametersFromArgs(args, sequenceParameters))
                     {
-                        SequenceCreator sequenceCreator = new SequenceCreator(sequenceParameters);
+                        new SequenceCreator(sequenceParameters);
                     }
                     else
                     {
