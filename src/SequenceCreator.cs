@@ -29,20 +29,20 @@ namespace SyntheticDataGenerator
                 SeedGenerator.SetMasterSeed(parameters.MasterSeed);
 
             // generate the sequence pattern set
-            PatternSet pan = new PatternSet(parameters.LisParameters.PatternCount, parameters.LSeqParameters);
+            PatternSet sequencePatternSet = new PatternSet(parameters.LisParameters.PatternCount, parameters.LSeqParameters);
 
             StreamWriter patwriter = File.CreateText(seqFilename + ".patterns");
-            pan.Write(patwriter);
+            sequencePatternSet.Write(patwriter);
             patwriter.Close();
 
             // generate the item id set
-            PatternSet lip = new PatternSet(parameters.ItemCount, parameters.LisParameters);
+            PatternSet litPatternSet = new PatternSet(parameters.ItemCount, parameters.LisParameters);
 
             StreamWriter litpatwriter = File.CreateText(litFilename + ".patterns");
-            lip.Write(litpatwriter);
+            litPatternSet.Write(litpatwriter);
             litpatwriter.Close();
 
-            PatternSetIterator patIterator = new PatternSetIterator(pan);
+            PatternSetIterator patIterator = new PatternSetIterator(sequencePatternSet);
 
             PoissonGenerator poisson = new PoissonGenerator(parameters.AverageSequenceLength - 1);
             // The number of transactions per sequence and the number of items per transaction each
@@ -54,7 +54,7 @@ namespace SyntheticDataGenerator
             for (int i = 0; i < parameters.SequenceCount; i++)
             {
                 // Sequence ids start at 1.
-                Sequence sequence = new Sequence(i + 1, patIterator, lip, poisson.NextInt() + 1, tlenPoisson.NextInt() + 1);
+                Sequence sequence = new Sequence(i + 1, patIterator, litPatternSet, poisson.NextInt() + 1, tlenPoisson.NextInt() + 1);
 
                 if(parameters.FlatSequences)
                     sequence.WriteFlat(writer);

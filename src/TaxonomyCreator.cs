@@ -35,15 +35,15 @@ namespace SyntheticDataGenerator
             PoissonGenerator poisson = new PoissonGenerator(parameters.AverageTransactionLength - 1);
 
             // A TaxonomyPatternSet draws items from the taxonomy instead of using flat weights.
-            TaxonomyPatternSet pan = new TaxonomyPatternSet(parameters.ItemCount, parameters.LisParameters, taxonomy);
+            TaxonomyPatternSet patternSet = new TaxonomyPatternSet(parameters.ItemCount, parameters.LisParameters, taxonomy);
 
             StreamWriter patwriter = File.CreateText(parameters.BaseFilename + ".patterns");
-            pan.Write(patwriter);
+            patternSet.Write(patwriter);
             patwriter.Close();
 
             StreamWriter twriter = File.CreateText(parameters.BaseFilename + ".transactions");
 
-            PatternSetIterator patIterator = new PatternSetIterator(pan);
+            PatternSetIterator patIterator = new PatternSetIterator(patternSet);
 
             for (int i = 0; i < parameters.TransactionCount; i++)
             {

@@ -27,17 +27,17 @@ namespace SyntheticDataGenerator
                 SeedGenerator.SetMasterSeed(parameters.MasterSeed);
 
             // generate the pattern set
-            PatternSet pan = new PatternSet(parameters.ItemCount, parameters.LisParameters);
+            PatternSet patternSet = new PatternSet(parameters.ItemCount, parameters.LisParameters);
 
             PoissonGenerator poisson = new PoissonGenerator(parameters.AverageTransactionLength - 1);
 
             StreamWriter patwriter = File.CreateText(parameters.BaseFilename + ".patterns");
-            pan.Write(patwriter);
+            patternSet.Write(patwriter);
             patwriter.Close();
 
             StreamWriter twriter = File.CreateText(parameters.BaseFilename + ".transactions");
 
-            PatternSetIterator patIterator = new PatternSetIterator(pan);
+            PatternSetIterator patIterator = new PatternSetIterator(patternSet);
 
             for (int i = 0; i < parameters.TransactionCount; i++)
             {
