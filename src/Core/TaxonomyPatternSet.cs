@@ -25,7 +25,7 @@ namespace SyntheticDataGenerator.Core
                 {
                     dm *= items.GetWeight(patterns[iPattern].Items[iItem]);
                 }
-                dm = Math.Pow(dm, 1.0 / (double)patterns[iPattern].Items.Length);
+                dm = Math.Pow(dm, 1.0 / patterns[iPattern].Items.Length);
                 patterns[iPattern].Probability *= dm;
             }
 

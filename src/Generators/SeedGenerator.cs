@@ -57,7 +57,7 @@ namespace SyntheticDataGenerator.Generators
             // non-positive value makes each new generator initialize itself.
             double d = seedDistribution.Next() * seedDistribution.Next();
 
-            return (int)(-2147483647 * d);
+            return (int)(-int.MaxValue * d);
         }
               
 

@@ -13,7 +13,7 @@ namespace SyntheticDataGenerator.Generators
         /// Shuffle table. Each output is taken from a slot chosen by the previous output, which
         /// breaks up serial correlation.
         /// </summary>
-        protected int[] iv = new int[32];
+        protected int[] iv = new int[NTAB];
 
         protected const int IA = 16807,
                     IM = 2147483647;
@@ -128,7 +128,7 @@ namespace SyntheticDataGenerator.Generators
             iy = iv[j];
             iv[j] = idum;
 
-            double temp = (double)(iy * AM);
+            double temp = iy * AM;
 
             if (temp > RNMX)
                 temp = RNMX;

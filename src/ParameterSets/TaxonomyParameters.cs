@@ -75,7 +75,7 @@ namespace SyntheticDataGenerator.ParameterSets
 
                     // Solves ItemCount/RootCount - 1 = Fanout^(levels-1). For example, 1000 items,
                     // 10 roots and 3 levels give ln 99 / 2, so Fanout is about 9.95.
-                    numerator = (double)ItemCount / (double)RootCount - 1.0;
+                    numerator = (double)ItemCount / RootCount - 1.0;
 
                     numerator = Math.Log(numerator) / (AverageLevelCount - 1);
 
