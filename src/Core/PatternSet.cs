@@ -11,7 +11,7 @@ namespace SyntheticDataGenerator.Core
     /// </summary>
     public class PatternSet
     {
-        #region private properties
+        #region protected data members
 
         /// <summary>
         /// The set of patterns.
@@ -211,21 +211,18 @@ namespace SyntheticDataGenerator.Core
 
             // Writes patterns from most to least likely. This order differs from the index order
             // used by GetPattern.
-            var x = from p in patterns
-                    where true
+            var patternsByProbability = from p in patterns
                     orderby p.Probability descending
                     select p;
 
-            foreach (Pattern p in x)
+            foreach (Pattern p in patternsByProbability)
             {
                 p.Write(writer);
             }
         }
-     
+
+        #endregion
     }
-
-    #endregion
-
 }
 
 namespace SyntheticDataGenerator.Core

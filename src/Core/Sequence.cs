@@ -178,15 +178,15 @@ namespace SyntheticDataGenerator.Core
                         }
 
                         // Write the items of this transaction
-                        bool first2 = true;
+                        bool firstItem = true;
                         foreach (int item in transaction.Items)
                         {
-                            if (!first2)
+                            if (!firstItem)
                             {
                                 writer.Write(", ");
                             }
                             writer.Write(item);
-                            first2 = false;
+                            firstItem = false;
                         }
 
                         first = false;

@@ -20,13 +20,13 @@ namespace SyntheticDataGenerator.Core
                 // Scale each pattern by the geometric mean of its item weights, so the adjustment
                 // does not depend on pattern length; for example weights 0.5 and 0.125 give
                 // sqrt(0.0625) = 0.25.
-                double dm = 1.0;
+                double geometricMean = 1.0;
                 for (int iItem = 0; iItem < patterns[iPattern].Items.Length; iItem++)
                 {
-                    dm *= items.GetWeight(patterns[iPattern].Items[iItem]);
+                    geometricMean *= items.GetWeight(patterns[iPattern].Items[iItem]);
                 }
-                dm = Math.Pow(dm, 1.0 / patterns[iPattern].Items.Length);
-                patterns[iPattern].Probability *= dm;
+                geometricMean = Math.Pow(geometricMean, 1.0 / patterns[iPattern].Items.Length);
+                patterns[iPattern].Probability *= geometricMean;
             }
 
             // Recalculate the probabilities

@@ -154,17 +154,16 @@ namespace SyntheticDataGenerator.Generators
             }
 
             IEnumerable<int> subset = from x in keyValues
-                let result = x
-                orderby result.Value
-                select result.Key;
+                orderby x.Value
+                select x.Key;
 
             // If k exceeds n, all n indices are returned. The query is lazy, so no random keys are
             // drawn after construction.
-            var r2 = from x in subset.Take( k) 
+            var orderedSubset = from x in subset.Take(k)
                      orderby x
                      select x;
 
-            return r2;
+            return orderedSubset;
         }
 
         #endregion
