@@ -1,6 +1,4 @@
-using SyntheticDataGenerator.Core;
 using SyntheticDataGenerator.Generators;
-
 
 namespace SyntheticDataGenerator.Core
 {
